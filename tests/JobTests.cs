@@ -65,7 +65,7 @@ public class JobTests : SceneTest {
         Do("click RandomParts");
         Assert.Equal(Colours(defaults),Colours(Design));
         Assert.NotEqual(Parts(defaults),Parts(Design));
-        Assert.Contains(true,Enumerable.Range(0,20).Select(i => Do("click RandomParts") + Design.eyeFront).Select(s => s == "True"));
+        Assert.Contains(Enumerable.Range(0,20),i => Do("click RandomParts") == string.Empty && Design.eyeFront);
         var parts = Parts(Design);
         Do("click RandomColor");
         Assert.Equal(parts,Parts(Design));
