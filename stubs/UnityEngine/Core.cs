@@ -123,16 +123,8 @@ namespace UnityEngine {
             return gameObject.GetComponent<T>();
         }
 
-        public Component GetComponent(string type) {
-            return gameObject.GetComponent(type);
-        }
-
         public T GetComponentInParent<T>() {
             return gameObject.GetComponentInParent<T>();
-        }
-
-        public T[] GetComponentsInChildren<T>() {
-            return gameObject.GetComponentsInChildren<T>();
         }
     }
 
@@ -140,11 +132,6 @@ namespace UnityEngine {
         internal readonly List<Transform> children = new List<Transform>();
 
         public Transform parent { get; private set; }
-        public int childCount => children.Count;
-
-        public Transform GetChild(int index) {
-            return children[index];
-        }
 
         public void SetParent(Transform p) {
             if( parent != null ) {
