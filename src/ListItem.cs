@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -34,7 +35,7 @@ public class ListItem : MonoBehaviour,
 
         if( sp.Length >= 2 ) {
             float f = 1f;
-            if( float.TryParse(sp[1],out f) ) {
+            if( float.TryParse(sp[1],NumberStyles.Float,CultureInfo.InvariantCulture,out f) ) {
                 randomRate = f;
             }
         }

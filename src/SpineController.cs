@@ -18,8 +18,12 @@ public class SpineController : MonoBehaviour
 
     void OnDestroy()
     {
-        // Clear the static so a destroyed controller isn't reached through main.
-        main = null;
+        // Clear the static so a destroyed controller isn't reached through main, unless a newer one
+        // has already replaced it.
+        if (main == this)
+        {
+            main = null;
+        }
     }
 
     void Start()

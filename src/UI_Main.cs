@@ -179,7 +179,9 @@ public class UI_Main : MonoBehaviour {
     }
 
     void OnDestroy() {
-        main = null;
+        if( main == this ) {
+            main = null;
+        }
     }
 
     private void Start() {
