@@ -411,8 +411,8 @@ public class UI_Main : MonoBehaviour {
 
     // UIの値変更時イベント ===================================
     public void OnValueChanged() {
-        // Copies every bound control into the design. It also saves the mic exponent under the
-        // same key as MIC_SENS_POW_KEY, written here as a literal.
+        // Copies every bound control into the design. It also saves the mic exponent under
+        // MIC_SENS_POW_KEY.
         if( ignoreValueChange ) return;
 
         var fields = typeof(UI_Main).GetFields();
@@ -483,7 +483,7 @@ public class UI_Main : MonoBehaviour {
             }
         }
 
-        PlayerPrefs.SetFloat("micSensitivityPow",sliderSensPow.Value);
+        PlayerPrefs.SetFloat(MIC_SENS_POW_KEY,sliderSensPow.Value);
     }
 
     T GetField<T>(string name) {
@@ -525,7 +525,7 @@ public class UI_Main : MonoBehaviour {
     /// Hides the UI, waits for the frame to finish drawing, captures, then waits a frame before
     /// showing the UI again, so the capture holds only the character.
     /// </summary>
-    System.Collections.IEnumerator CoScreenshot() {
+    IEnumerator CoScreenshot() {
         // UIを非表示にし、
         SetUIVisible(false);
 
