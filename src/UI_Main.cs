@@ -156,13 +156,11 @@ public class UI_Main : MonoBehaviour {
             var bind = (BindDesignAttribute)Attribute.GetCustomAttribute(f,typeof(BindDesignAttribute));
             if( bind == null ) continue;
 
-            var field = typeof(UI_Main).GetField(f.Name);
-
-            if( field.GetValue(this) == null ) {
+            if( f.GetValue(this) == null ) {
                 // ゲームオブジェクトの検索
                 var g = GameObject.Find(f.Name);
                 if( g != null ) {
-                    field.SetValue(this,g.GetComponent(field.FieldType.ToString()));
+                    f.SetValue(this,g.GetComponent(f.FieldType.ToString()));
                 }
             }
         }
@@ -332,11 +330,9 @@ public class UI_Main : MonoBehaviour {
             var bind = (BindDesignAttribute)Attribute.GetCustomAttribute(f,typeof(BindDesignAttribute));
             if( bind == null ) continue;
 
-            var field = typeof(UI_Main).GetField(f.Name);
-
             // UI側の、Listbox
             {
-                if( field.FieldType == typeof(Listbox) ) {
+                if( f.FieldType == typeof(Listbox) ) {
                     // A suffix such as "_list" is removed to find the Design field. The current
                     // field names have none, so each maps to the Design field with the same name.
                     string fieldName = f.Name.Replace("_list",string.Empty);
@@ -345,7 +341,7 @@ public class UI_Main : MonoBehaviour {
             }
             // UI側の、InputField
             {
-                if( field.FieldType == typeof(InputField) ) {
+                if( f.FieldType == typeof(InputField) ) {
                     string fieldName = f.Name.Replace("_input",string.Empty);
                     GetField<InputField>(f.Name).text = GetDesignValue<string>(fieldName);
                 }
@@ -353,7 +349,7 @@ public class UI_Main : MonoBehaviour {
 
             // UI側の、ColorSetを取得(色の枠組み)
             {
-                if( field.FieldType == typeof(ColorSet) ) {
+                if( f.FieldType == typeof(ColorSet) ) {
                     string fieldName = f.Name.Replace("_color",string.Empty);
                     GetField<ColorSet>(f.Name).Value = GetDesignValue<string>(fieldName);
                 }
@@ -361,7 +357,7 @@ public class UI_Main : MonoBehaviour {
 
             // UI側の、Slider
             {
-                if( field.FieldType == typeof(SliderSet) ) {
+                if( f.FieldType == typeof(SliderSet) ) {
                     string fieldName = f.Name.Replace("_slider",string.Empty);
                     GetField<SliderSet>(f.Name).Value = GetDesignValue<float>(fieldName);
                 }
@@ -369,7 +365,7 @@ public class UI_Main : MonoBehaviour {
 
             // UI側の、Toggle
             {
-                if( field.FieldType == typeof(Toggle) ) {
+                if( f.FieldType == typeof(Toggle) ) {
                     string fieldName = f.Name.Replace("_toggle",string.Empty);
                     GetField<Toggle>(f.Name).isOn = GetDesignValue<bool>(fieldName);
                 }
@@ -421,11 +417,9 @@ public class UI_Main : MonoBehaviour {
             var bind = (BindDesignAttribute)Attribute.GetCustomAttribute(f,typeof(BindDesignAttribute));
             if( bind == null ) continue;
 
-            var field = typeof(UI_Main).GetField(f.Name);
-
             // UI側の、Listbox
             {
-                if( field.FieldType == typeof(Listbox) ) {
+                if( f.FieldType == typeof(Listbox) ) {
                     // UI側の値を取得
                     var value = GetField<Listbox>(f.Name).Value;
 
@@ -437,7 +431,7 @@ public class UI_Main : MonoBehaviour {
             }
 
             {
-                if( field.FieldType == typeof(InputField) ) {
+                if( f.FieldType == typeof(InputField) ) {
                     // UI側の値を取得
                     var value = GetField<InputField>(f.Name).text;
 
@@ -448,7 +442,7 @@ public class UI_Main : MonoBehaviour {
             }
             // UI側の、ColorSetを取得(文字列コード用テキスト入力ボックス)
             {
-                if( field.FieldType == typeof(ColorSet) ) {
+                if( f.FieldType == typeof(ColorSet) ) {
                     // UI側の値を取得
                     var value = GetField<ColorSet>(f.Name).Value;
 
@@ -460,7 +454,7 @@ public class UI_Main : MonoBehaviour {
 
             // UI側の、Slider
             {
-                if( field.FieldType == typeof(SliderSet) ) {
+                if( f.FieldType == typeof(SliderSet) ) {
                     // UI側の値を取得
                     var f32 = GetField<SliderSet>(f.Name).Value;
 
@@ -472,7 +466,7 @@ public class UI_Main : MonoBehaviour {
 
             // UI側の、Toggle
             {
-                if( field.FieldType == typeof(Toggle) ) {
+                if( f.FieldType == typeof(Toggle) ) {
                     // UI側の値を取得
                     var b = GetField<Toggle>(f.Name).isOn;
 
