@@ -138,12 +138,12 @@ public class DorvorixDesignable : Mellefen.Designable
         }
 
         // 次がまばたき目番号なら
-        var isEye = -1;
+        var eyeNumber = -1;
         // A non-numeric eye value leaves the blinks flag as it was.
-        if (int.TryParse(design.eye, out isEye))
+        if (int.TryParse(design.eye, out eyeNumber))
         {
             // 次の目番号が眠たげまでいっていれば、次はまばたきするかを判定
-            animator.SetBool("blinks", isEye >= 30 && toggleBlinks.isOn);
+            animator.SetBool("blinks", eyeNumber >= 30 && toggleBlinks.isOn);
         }
 
         // 瞳は常に正面
