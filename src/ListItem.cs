@@ -28,7 +28,7 @@ public class ListItem : MonoBehaviour,
     /// <summary>
     /// "#ff0000,0.3" gives value "#ff0000" and rate 0.3; a missing or unparsable rate leaves 1.
     /// </summary>
-    public void SetValueAndRandomrate(string v) {
+    public void SetValueAndRandomRate(string v) {
         var sp = v.Split(',');
 
         randomRate = 1f;

@@ -57,7 +57,7 @@ public class Listbox : MonoBehaviour {
 
         foreach( var d in options.options ) {
             // アイテムに値を設定
-            itemTemplate.SetValueAndRandomrate(d.text);
+            itemTemplate.SetValueAndRandomRate(d.text);
             itemTemplate.icon = d.image;
             // アイテムにテキストを設定
             if( itemText != null ) {

@@ -24,12 +24,12 @@ public class RuleTests : SceneTest {
     [Fact]
     public void ValueAndRateParsing() {
         var item = new GameObject("item").AddComponent<PartsItem>();
-        item.SetValueAndRandomrate("#ff0000,0.3");
+        item.SetValueAndRandomRate("#ff0000,0.3");
         Assert.Equal(("#ff0000", 0.3f),(item.value, item.randomRate));
-        item.SetValueAndRandomrate("2,abc");
+        item.SetValueAndRandomRate("2,abc");
         Assert.Equal(("2", 1f),(item.value, item.randomRate));
-        item.SetValueAndRandomrate("0.3,0.3");
-        item.SetValueAndRandomrate("3");
+        item.SetValueAndRandomRate("0.3,0.3");
+        item.SetValueAndRandomRate("3");
         Assert.Equal(("3", 1f),(item.value, item.randomRate));
     }
 
